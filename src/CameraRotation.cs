@@ -37,6 +37,11 @@ public class CameraRotation : MonoBehaviour
         y = SmoothFollow.localHeight / 2f;
     }
 
+    void Update()
+    {
+        GetInputTouch();
+    }
+
     bool click = false;
     Vector3 preXY;
     Vector3 postXY;

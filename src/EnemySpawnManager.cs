@@ -172,8 +172,7 @@ public class EnemySpawnManager : MonoBehaviour
 			escapeCheckPoint.transform.rotation=def.EscapeCheckPint.rotation;
 			wife.GetComponent<Civilian>().isEscapeLevel=def.isEscapeLevel;
 			safeArea.transform.position=def.SafeArea.position;
-			// The rotation comes from the def's own transform, not from SafeArea.
-			safeArea.transform.rotation=def.transform.rotation;
+			safeArea.transform.rotation=def.SafeArea.rotation;
 			wife.GetComponent<Civilian>().safeArea=safeArea;
 		} else {
 			escapeCheckPoint.SetActive(false);

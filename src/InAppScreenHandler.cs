@@ -49,12 +49,9 @@ public class InAppScreenHandler : MonoBehaviour
         reloadCash();
     }
 
-    /// <summary>
-    /// Both labels show the cash balance; getPlayerCoins-style values are not read here.
-    /// </summary>
     void reloadCash()
     {
-        coinCurrency.text = "" + PreferenceManager.getPlayerCash();
+        coinCurrency.text = "" + PreferenceManager.getPlayerCoins();
         cashCurrency.text = "" + PreferenceManager.getPlayerCash();
     }
 

@@ -7,11 +7,7 @@ using UnityEngine;
 /// </summary>
 public class ItemUpgradeManager 
 {
-	/// <summary>
-	/// This key is never given a value here, so every pending-flag read and write uses whatever
-	/// value it holds when called.
-	/// </summary>
-	public static string KEY_IS_UPGRADE_PENDING;
+	public static string KEY_IS_UPGRADE_PENDING="IsUpgradePending";
 	
 	
 	public static string Key_cashDelta="CashDelta";
@@ -56,6 +52,7 @@ public class ItemUpgradeManager
 
 
 	public static void UpgradeItems(MonoBehaviour obj,int pCashDelta,int pGoldDelta,Action<ServerConstants.ResponceStatusCodes,string>upgradeItemsStatusCallback){
+		ServerCallHandler.UpgradeItems(obj,pCashDelta,pGoldDelta,upgradeItemsStatusCallback);
 	}
 
 

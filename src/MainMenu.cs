@@ -290,6 +290,32 @@ public class MainMenu : MonoBehaviour
     }
  
  
+    // Mode buttons on the mode screen. Escape and riot open their level list; survival has no
+    // levels and starts at once.
+    void OnEscapePressed()
+    {
+        selectMode(Constants.GAME_MODE.SILENT, LevelScreen);
+    }
+ 
+    void OnRiotPressed()
+    {
+        selectMode(Constants.GAME_MODE.RIOT, RiotLevelScreen);
+    }
+ 
+    void OnSurvivalPressed()
+    {
+        Constants.SelectedGameMode = Constants.GAME_MODE.SURVIVAL;
+        loadGameplayScene();
+    }
+ 
+    void selectMode(Constants.GAME_MODE mode, AnimateTweenUsingPositionArray levelList)
+    {
+        Constants.SelectedGameMode = mode;
+        currentView = View.LEVELS;
+        LevelsMain.MoveToPostion(1, false);
+        levelList.MoveToPostion(0, false);
+    }
+ 
     void enterPlayer() {
         player.GetComponentInChildren<EnterExitDoor>().overrideMovement = false;
         player.GetComponent<Controller3DExample1>().togglePosition();

@@ -272,14 +272,15 @@ public class ShipController : MonoBehaviour {
                 speedRight = speedRight / 2;
             }
 
-            // All six wheels receive the same motor and brake torque from ControlChanged.
-            leftFront.motorTorque = t_speed;
-            leftMiddle.motorTorque = t_speed;
-            leftBack.motorTorque = t_speed;
+            // Each track gets its own speed on top of ControlChanged's drive torque; all six wheels
+            // get the same brake torque.
+            leftFront.motorTorque = t_speed + speedLeft;
+            leftMiddle.motorTorque = t_speed + speedLeft;
+            leftBack.motorTorque = t_speed + speedLeft;
 
-            rightFront.motorTorque = t_speed;
-            rightMiddle.motorTorque = t_speed;
-            rightBack.motorTorque = t_speed;
+            rightFront.motorTorque = t_speed + speedRight;
+            rightMiddle.motorTorque = t_speed + speedRight;
+            rightBack.motorTorque = t_speed + speedRight;
 
             leftFront.brakeTorque = t_brake;
             leftMiddle.brakeTorque = t_brake;

@@ -219,9 +219,8 @@ public class InAppHandler : MonoBehaviour
 
         for (int i = 0; i < skus.Count; i++)
         {
-            // Dictionary-style Add, so a second successful query that returns a product already in
-            // the list would throw on that key.
-            Constants.InApp_PriceList.Add(skus[i].productId, skus[i].price);
+            // Set by key, so a second query only refreshes the price.
+            Constants.InApp_PriceList[skus[i].productId] = skus[i].price;
             Debug.LogError("InAppHandler: InAPPGw ..." + skus[i].productId + " _____ " + skus[i].price);
         }
 

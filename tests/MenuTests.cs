@@ -1,0 +1,317 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 1-14: the menu, the store, purchases and ads, started as the player starts them.
+/// </summary>
+public class MenuTests
+{
+    [Fact]
+    public void Job01_MenuOpensWithItemOneLevelOneBalancesAndBars()
+    {
+        Play.Fresh();
+        PreferenceManager.SetCineMaticHasPlayed();
+        PreferenceManager.incrementPlayerCoins(25);
+        PreferenceManager.incrementPlayerCash(300);
+        PlayerPrefs.SetInt("XPPoints", 130);
+        Scenes.Start();
+        Host.Step();
+        Assert.Equal("Loading.", Play.Text("LoadingText"));
+        Host.Run(0.2f);
+
+        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.True(PreferenceManager.getitemBought(1));
+        Assert.Equal(1, PreferenceManager.getItemEquipped());
+        Assert.Equal(1, PreferenceManager.getEscapeLevel());
+        Assert.Equal("25", Play.Text("MainMenu/Coins"));
+        Assert.Equal("300", Play.Text("MainMenu/Cash"));
+        Assert.Equal("2", Play.Text("XPLevel"));
+        Assert.Equal(0.3f, GameObject.Find("XPBar").transform.localScale.x, 3);
+        Assert.Equal(1f, Play.Get<EnergyBar>("EnergyBar").bar.localScale.x, 3);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void Job02_PlayGoesToLevelOneFirstThenModesAndTheModeButtons()
+    {
+        Play.Menu(firstLaunch: true);
+        Play.Tap("MainMenu", "OnPlayButtonPressed");
+        Host.Run(3f);
+        Assert.Equal("office environment", Application.loadedLevelName);
+        Assert.Equal(1, Constants.Selected_Level);
+
+        // "next" from the mission replays Play, which now opens the mode screen.
+        Play.Tap("HUD", "OnNextPressed");
+        Host.Run(0.5f);
+        MainMenu menu = Play.Get<MainMenu>("MainMenu");
+        Assert.Equal(MainMenu.View.MODES, menu.currentView);
+        Assert.True(Play.Active("ModeButtons"));
+        Assert.False(Constants.OnNextPressed);
+
+        Play.Tap("MainMenu", "OnRiotPressed");
+        Host.Run(0.6f);
+        Assert.Equal(Constants.GAME_MODE.RIOT, Constants.SelectedGameMode);
+        Assert.Equal(MainMenu.View.LEVELS, menu.currentView);
+        Assert.True(Play.Shown(menu.RiotLevelScreen));
+        Assert.False(Play.Shown(menu.LevelsMain));
+
+        Play.Tap("MainMenu", "OnSurvivalPressed");
+        Host.Run(3f);
+        Assert.Equal(Constants.GAME_MODE.SURVIVAL, Constants.SelectedGameMode);
+        Assert.Equal("office environment", Application.loadedLevelName);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void Job03_LevelButtonsFollowProgressAndStartTheirLevel()
+    {
+        Play.Menu();
+        PreferenceManager.setLevelUnlocked(3);
+        Play.Tap("MainMenu", "OnPlayButtonPressed");
+        Assert.True(Play.Get<LevelButtonController>("EscapeLevels/3").activeState.activeSelf);
+        Assert.True(Play.Get<LevelButtonController>("EscapeLevels/4").lockedState.activeSelf);
+
+        Play.Tap("MainMenu", "OnEscapePressed");
+        Play.Tap("EscapeLevels/3", "OnPlayPressed");
+        Host.Run(3f);
+        Assert.Equal(3, Constants.Selected_Level);
+        Assert.Equal("office environment", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void Job04_StartingSpendsEnergyFadesAndLoadsOrOpensTheEnergyPanel()
+    {
+        MainMenu menu = Play.Menu();
+        for (int i = 0; i < 10; i++)
+            EnergyManager.UseEnergy();
+        Play.Tap("MainMenu", "OnPlayButtonPressed");
+        Play.Tap("MainMenu", "OnEscapePressed");
+        Play.Tap("EscapeLevels/1", "OnPlayPressed");
+        Host.Run(3f);
+        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.True(Play.Shown(menu.Energy));
+
+        EnergyManager.FillEnergy();
+        Play.Tap("EscapeLevels/1", "OnPlayPressed");
+        Assert.Equal(9, EnergyManager.EnergyValue);
+        Host.Run(1f);
+        Assert.True(menu.fadeOverlay.fading);
+        Host.Run(2f);
+        Assert.Equal("office environment", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void Job05_BackLeavesEachViewThenQuits()
+    {
+        MainMenu menu = Play.Menu();
+        Play.Tap("MainMenu", "onStorePressed");
+        Assert.Equal(MainMenu.View.STORE, menu.currentView);
+        Play.Tap("MainMenu", "OnBackButtonPressed");
+        Assert.Equal(MainMenu.View.START, menu.currentView);
+        Assert.True(Play.Active("PlayButton"));
+
+        Play.Tap("MainMenu", "OnPlayButtonPressed");
+        Play.Tap("MainMenu", "OnEscapePressed");
+        Play.Tap("MainMenu", "OnBackButtonPressed");
+        Assert.Equal(MainMenu.View.MODES, menu.currentView);
+        Host.Run(0.6f);
+        Assert.True(Play.Shown(menu.LevelsMain));
+        Assert.False(Play.Shown(menu.LevelScreen));
+        Play.Tap("MainMenu", "OnBackButtonPressed");
+        Assert.Equal(MainMenu.View.START, menu.currentView);
+        Assert.Equal(0, Application.QuitCalled);
+
+        Play.Tap("MainMenu", "OnBackButtonPressed");
+        Assert.Equal(1, Application.QuitCalled);
+    }
+
+    [Fact]
+    public void Job06_EnergyPanelShowsTheWaitAndRefillsForTenCoins()
+    {
+        MainMenu menu = Play.Menu();
+        EnergyManager.UseEnergy();
+        EnergyManager.UseEnergy();
+        Play.Tap("MainMenu", "OnEnergyPressed");
+        Assert.Equal("2", Play.Text("EnergyTime"));
+        Assert.True(Play.Active("EnergyFillButton"));
+
+        PreferenceManager.incrementPlayerCoins(12);
+        Play.Tap("MainMenu", "OnEnergyRefillPressed");
+        Assert.Equal(10, EnergyManager.EnergyValue);
+        Assert.Equal(2, PreferenceManager.getPlayerCoins());
+        Assert.Equal("2", Play.Text("MainMenu/Coins"));
+        Assert.Single(menu.energyRefillSound.played);
+
+        EnergyManager.UseEnergy();
+        Play.Tap("MainMenu", "OnEnergyRefillPressed");
+        Assert.Equal(9, EnergyManager.EnergyValue);
+        Assert.True(Play.Active("InAppPanel"));
+    }
+
+    [Fact]
+    public void Job07_LevelUpScreenThenRateUsOpensTheStore()
+    {
+        MainMenu menu = Play.Menu();
+        PlayerPrefs.SetInt("XPPoints", 100);
+        GameObject.Find("MainMenu").SendMessage("ShowLevelUpScreen", 2);
+        Host.Run(0.6f);
+        Assert.Equal("2", Play.Text("LevelUpValue"));
+        Assert.True(Play.Shown(menu.LevelUp));
+        Assert.Single(menu.levelUpSound.played);
+
+        Play.Tap("MainMenu", "OnLevelUpContinuePressed");
+        Host.Run(1.2f);
+        Assert.False(Play.Shown(menu.LevelUp));
+        Assert.True(Play.Shown(menu.RateUs));
+
+        Play.Tap("MainMenu", "RateUsYES");
+        Assert.Equal("market://details?id=com.example.breakoutgame", Application.OpenedURLs.Single());
+        Assert.True(PreferenceManager.HasRatedUs);
+    }
+
+    [Fact]
+    public void Job08_StoreOpensAtTheEquippedItemBuysWhenTheLevelIsReachedAndEquips()
+    {
+        MainMenu menu = Play.Menu();
+        PreferenceManager.setitemBought(3);
+        PreferenceManager.setItemEquipped(3);
+        Play.Tap("MainMenu", "onStorePressed");
+        Assert.Equal(0.2f, Play.Get<tk2dUIScrollableArea>("ScrollArea").Value, 3);
+
+        PreferenceManager.incrementPlayerCash(6000);
+        Play.Tap("Item2", "buyItem");
+        Assert.Contains("Reach Level 2", Play.Text("Item2/UnlockMessage"));
+        Assert.False(PreferenceManager.getitemBought(2));
+
+        PreferenceManager.setLevelUnlocked(2);
+        Play.Tap("Item2", "buyItem");
+        Assert.True(PreferenceManager.getitemBought(2));
+        Assert.Equal("1000", Play.Text("MainMenu/Cash"));
+        Assert.True(Play.Active("Item2/Equip"));
+
+        Play.Tap("Item2", "setEquipped");
+        Assert.Equal(2, PreferenceManager.getItemEquipped());
+        Assert.True(Play.Active("Item2/Equipped"));
+        Assert.False(Play.Active("Item3/Equipped"));
+        Assert.True(Play.Active("MenuPlayer/Weapon2"));
+        Assert.False(Play.Active("MenuPlayer/Weapon3"));
+    }
+
+    [Fact]
+    public void Job09_ShortOfCashBuysTheSmallestPackAndACancelOpensTheCashPage()
+    {
+        MainMenu menu = Play.Menu();
+        PreferenceManager.setLevelUnlocked(2);
+        PreferenceManager.incrementPlayerCash(1000);
+        Play.Tap("Item2", "buyItem");
+        Assert.Equal(1, Play.Events("Fail:BuyCash7500"));
+        Host.Run(1.5f);
+        Assert.True(menu.isIAPView);
+        Assert.True(Play.Shown(menu.IAPScreen));
+        Assert.True(Play.Shown(menu.IAPScreen.GetComponent<IAPScreenManager>().CashPanel));
+        Assert.Equal(1000, PreferenceManager.getPlayerCash());
+    }
+
+    [Fact]
+    public void Job10_IapScreenSlidesPagesStartsOffersAndShowsLocalPrices()
+    {
+        MainMenu menu = Play.Menu();
+        IAPScreenManager iap = Play.Get<IAPScreenManager>("IAPScreen");
+        Assert.Equal("$0.99", Play.Text("Price_psb0001"));
+        Assert.Equal("$1.99", Play.Text("Price_psb0009"));
+
+        Play.Tap("MainMenu", "OnAdCoinsPressed");
+        Host.Run(0.6f);
+        Play.Tap("IAPScreen", "onGetCoins");
+        Host.Run(0.9f);
+        Assert.True(Play.Shown(iap.CoinsPanel));
+        Assert.False(Play.Shown(iap.CoinsButton));
+        Play.Tap("IAPScreen", "Offer1Selected");
+        Assert.Equal(1, Play.Events("IAPScreen:AddGold:BuyGold15:Fail"));
+
+        Play.Tap("MainMenu", "OnBackButtonPressed");
+        Host.Run(1.1f);
+        Assert.True(menu.isIAPView);
+        Assert.False(Play.Shown(iap.CoinsPanel));
+        Assert.True(Play.Shown(iap.CoinsButton));
+        Play.Tap("MainMenu", "OnBackButtonPressed");
+        Host.Run(2.1f);
+        Assert.False(menu.isIAPView);
+        Assert.False(Play.Shown(iap.IAPScreen));
+    }
+
+    [Fact]
+    public void Job11_InAppPanelBuysCashPacksRefreshesBalancesAndCloses()
+    {
+        Play.Menu();
+        PreferenceManager.incrementPlayerCoins(5);
+        Play.Tap("MainMenu", "OnEnergyRefillPressed");
+        Assert.True(Play.Active("InAppPanel/CoinsOffers"));
+        Assert.False(Play.Active("InAppPanel/CashOffers"));
+
+        GoogleIAB.SetPaysForTest(true);
+        Play.Tap("InAppPanel", "Offer1Selected");
+        Assert.Equal(3750, PreferenceManager.getPlayerCash());
+        Assert.Equal("3750", Play.Text("InAppPanel/Cash"));
+        Assert.Equal("5", Play.Text("InAppPanel/Coins"));
+        Assert.Equal("3750", Play.Text("MainMenu/Cash"));
+
+        Play.Tap("InAppPanel", "OnClosePressed");
+        Assert.False(Play.Active("InAppPanel"));
+    }
+
+    [Fact]
+    public void Job12_BillingFillsPricesAndCreditsAnOwnedPurchaseOnce()
+    {
+        Play.Fresh();
+        PreferenceManager.SetCineMaticHasPlayed();
+        GoogleIAB.SetPaysForTest(true);
+        GoogleIAB.purchaseProduct(InAppHandler.InAppID_Coins2);
+        Host.Step();
+        Scenes.Start();
+        Host.Run(0.2f);
+        Assert.Equal(14, Constants.InApp_PriceList.Count);
+        Assert.Equal(InAppHandler.Coins2, PreferenceManager.getPlayerCoins());
+
+        // Consumed, so the next query credits nothing more and the pack can be bought again.
+        InAppHandler.RestorePurchases();
+        Assert.Equal(InAppHandler.Coins2, PreferenceManager.getPlayerCoins());
+        InAppHandler.Purchase_Coins2();
+        Host.Step();
+        Assert.Equal(2 * InAppHandler.Coins2, PreferenceManager.getPlayerCoins());
+    }
+
+    [Fact]
+    public void Job13_AdsRequestLoadAndShow()
+    {
+        Play.Menu();
+        AdManager.RequestAdMobInterstitial();
+        Assert.True(AdManager.interstitial.IsLoaded());
+        AdManager.ShowAdmobInterstitial();
+        Assert.Equal(1, GoogleMobileAds.Api.InterstitialAd.ShowCount);
+        Assert.Equal(2, GoogleMobileAds.Api.InterstitialAd.LoadCount);
+
+        AdManager.LoadMopub();
+        AdManager.LoadMopub();
+        Assert.Equal(new[] { AdManager.MP_AllInterstitial }, MoPubAndroid.requests);
+        Host.Step();
+        AdManager.ShowMopub();
+        Assert.Equal(1, MoPubAndroid.shows);
+
+        AdManager.ShowPHContent(AdManager.PH_MAINMENU);
+        Assert.Equal(AdManager.PH_MAINMENU, Play.Get<UpsightAdmanager>("UpsightManager").requests.Single());
+    }
+
+    [Fact]
+    public void Job14_LeaderboardAnalyticsAndTapstreamSession()
+    {
+        PlayServicesManager.LeaderboardShows = 0;
+        Tapstream.SessionsCreated = 0;
+        Play.Menu();
+        Assert.Equal(1, Tapstream.SessionsCreated);
+        Assert.Equal(1, Play.Events("SplashStart:MainMenuScreen"));
+        Play.Tap("MainMenu", "OnLeaderboardPressed");
+        Assert.Equal(1, PlayServicesManager.LeaderboardShows);
+    }
+}
