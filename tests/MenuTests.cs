@@ -314,4 +314,197 @@ public class MenuTests
         Play.Tap("MainMenu", "OnLeaderboardPressed");
         Assert.Equal(1, PlayServicesManager.LeaderboardShows);
     }
+
+    // Rules the menu jobs rest on.
+
+    [Fact]
+    public void ShortfallPicksTheSmallestCoveringPackAtItsEdgesAndNoneBeyondTheLargest()
+    {
+        Play.Menu();
+        PreferenceManager.setLevelUnlocked(2);
+        PreferenceManager.setRiotLevelUnlocked(2);
+        PreferenceManager.incrementPlayerCash(1250);
+        Play.Tap("Item2", "buyItem");
+        Assert.NotEqual(0, Play.Events("Fail:BuyCash3750"));
+        PreferenceManager.decrementPlayerCash(1);
+        Play.Tap("Item2", "buyItem");
+        Assert.Equal(1, Play.Events("Fail:BuyCash7500"));
+
+        PreferenceManager.incrementPlayerCoins(35);
+        Play.Tap("Item3", "buyItem");
+        Assert.Equal(1, Play.Events("Fail:BuyGold15"));
+        PreferenceManager.decrementPlayerCoins(1);
+        Play.Tap("Item3", "buyItem");
+        Assert.Equal(1, Play.Events("Fail:BuyGold30"));
+
+        Play.Get<StoreItemSctipt>("Item2").itemCost = 300000;
+        Debug.Lines.Clear();
+        Play.Tap("Item2", "buyItem");
+        Assert.DoesNotContain(Debug.Lines, line => line.Contains("purchaseProduct"));
+    }
+
+    [Fact]
+    public void UnpaidPurchaseCreditsNothingAndOpensTheCoinsPage()
+    {
+        MainMenu menu = Play.Menu();
+        PreferenceManager.setRiotLevelUnlocked(2);
+        Play.Tap("Item3", "buyItem");
+        Host.Run(1.5f);
+        Assert.Equal(0, PreferenceManager.getPlayerCoins());
+        Assert.False(PreferenceManager.getitemBought(3));
+        Assert.True(menu.isIAPView);
+        Assert.True(Play.Shown(Play.Get<IAPScreenManager>("IAPScreen").CoinsPanel));
+    }
+
+    [Fact]
+    public void PaidPurchaseIsVerifiedCreditedOnceAndConsumedButAnUnsignedOneIsNot()
+    {
+        Play.Menu();
+        GoogleIAB.SetPaysForTest(true);
+        Play.Tap("IAPScreen", "Offer2Selected");
+        Assert.Equal(InAppHandler.Coins2, PreferenceManager.getPlayerCoins());
+        Assert.Equal(1, Play.Events(":BuyGold30:Success"));
+        Play.Tap("IAPScreen", "Offer2Selected");
+        Assert.Equal(2 * InAppHandler.Coins2, PreferenceManager.getPlayerCoins());
+
+        InAppHandler handler = Object.FindObjectOfType<InAppHandler>();
+        handler.verifyReceiptForAndroid("{\"productId\":\"psb0008\"}", "");
+        Assert.Equal(0, PreferenceManager.getPlayerCash());
+    }
+
+    [Fact]
+    public void RepeatedInventoryQueriesAndAnAlreadyOwnedItemCreditOnceWithoutThrowing()
+    {
+        Play.Menu();
+        InAppHandler.RestorePurchases();
+        InAppHandler.RestorePurchases();
+        Assert.Equal("$0.99", Constants.InApp_PriceList[InAppHandler.InAppID_Cash1]);
+
+        // Bought while the handler was away: the next purchase is refused as owned, re-queried,
+        // verified and credited.
+        GameObject billing = Object.FindObjectOfType<InAppHandler>().gameObject;
+        billing.SetActive(false);
+        GoogleIAB.SetPaysForTest(true);
+        InAppHandler.Purchase_Cash1();
+        Host.Step();
+        billing.SetActive(true);
+        Assert.Equal(0, PreferenceManager.getPlayerCash());
+        InAppHandler.Purchase_Cash1();
+        Host.Step();
+        Assert.Equal(InAppHandler.Cash1, PreferenceManager.getPlayerCash());
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void NoAdOnceRemovedAndMoPubLoadsVideoEveryThirdCall()
+    {
+        Play.Menu();
+        PreferenceManager.AdsRemoved = true;
+        AdManager.RequestAdMobInterstitial();
+        AdManager.ShowAdmobInterstitial();
+        AdManager.LoadMopub();
+        AdManager.LoadMopub();
+        AdManager.ShowMopub();
+        AdManager.ShowPHContent(AdManager.PH_STOREOPEN);
+        Assert.Null(AdManager.interstitial);
+        Assert.Empty(MoPubAndroid.requests);
+        Assert.Equal(0, MoPubAndroid.shows);
+        Assert.Empty(Play.Get<UpsightAdmanager>("UpsightManager").requests);
+
+        PreferenceManager.AdsRemoved = false;
+        PlayerPrefs.DeleteKey(AdManager.AD_COUNT_PREFERENCE);
+        for (int call = 1; call <= 7; call++)
+        {
+            AdManager.LoadMopub();
+            MoPubAndroidManager.INTERSTITIAL_AD_STATE = MoPubAndroidManager.INTERSTITIAL_STATES.SHOWN;
+        }
+        string i = AdManager.MP_AllInterstitial, v = AdManager.MP_VIDEO;
+        Assert.Equal(new[] { i, v, i, i, v, i }, MoPubAndroid.requests);
+
+        // A loading or ready ad blocks the next request.
+        MoPubAndroidManager.INTERSTITIAL_AD_STATE = MoPubAndroidManager.INTERSTITIAL_STATES.READY;
+        AdManager.LoadMopub();
+        Assert.Equal(6, MoPubAndroid.requests.Count);
+    }
+
+    [Fact]
+    public void EnergyRegeneratesEveryTenMinutesAndARefillNeedsCoinsAndRoom()
+    {
+        Play.Menu();
+        for (int i = 0; i < 3; i++)
+            EnergyManager.UseEnergy();
+        long ticks = long.Parse(PlayerPrefs.GetString("EnergyTime"));
+        PlayerPrefs.SetString("EnergyTime", (ticks - System.TimeSpan.FromSeconds(1250).Ticks).ToString());
+        Assert.Equal(9, EnergyManager.EnergyValue);
+        Assert.InRange(EnergyManager.RemainingSeconds, 549f, 551f);
+
+        EnergyManager.FillEnergy();
+        Assert.Equal(0f, EnergyManager.RemainingSeconds);
+        PreferenceManager.incrementPlayerCoins(20);
+        Play.Tap("MainMenu", "OnEnergyRefillPressed");
+        Assert.Equal(20, PreferenceManager.getPlayerCoins());
+        Assert.False(Play.Active("InAppPanel"));
+        Play.Tap("MainMenu", "OnEnergyPressed");
+        Assert.Equal("YOUR ENERGY IS CURRENTLY FULL", Play.Text("EnergyFillText"));
+        Assert.False(Play.Active("EnergyFillButton"));
+    }
+
+    [Fact]
+    public void LevelButtonLocksFollowTheProgressOfTheirOwnMode()
+    {
+        Play.Menu();
+        PreferenceManager.setRiotLevelUnlocked(3);
+        Play.Tap("MainMenu", "OnPlayButtonPressed");
+        Assert.True(Play.Get<LevelButtonController>("RiotLevels/3").activeState.activeSelf);
+        Assert.True(Play.Get<LevelButtonController>("RiotLevels/4").lockedState.activeSelf);
+        Assert.True(Play.Get<LevelButtonController>("EscapeLevels/2").lockedState.activeSelf);
+        Assert.Equal(3, LevelButtonController.MaxUnlockedLevel);
+    }
+
+    [Fact]
+    public void BackClosesIapBeforeEnergyAndIsIgnoredWhileInputIsLocked()
+    {
+        MainMenu menu = Play.Menu();
+        Play.Tap("MainMenu", "OnEnergyPressed");
+        Play.Tap("MainMenu", "OnAdCoinsPressed");
+        Play.Tap("MainMenu", "OnBackButtonPressed");
+        Assert.True(menu.isIAPView);
+        Host.Run(0.6f);
+        Play.Tap("MainMenu", "OnBackButtonPressed");
+        Assert.False(menu.isIAPView);
+        Host.Run(0.6f);
+        Assert.True(Play.Shown(menu.Energy));
+        Host.Run(2f);
+        Play.Tap("MainMenu", "OnBackButtonPressed");
+        Host.Run(0.6f);
+        Assert.False(Play.Shown(menu.Energy));
+        Assert.Equal(0, Application.QuitCalled);
+        Play.Tap("MainMenu", "OnBackButtonPressed");
+        Assert.Equal(1, Application.QuitCalled);
+    }
+
+    [Fact]
+    public void RateUsAsksOnlyAtLevelsTwoAndFiveUntilAnswered()
+    {
+        int[] asked = { 0, 0, 0, 0, 0, 0 };
+        MainMenu menu = Play.Menu();
+        for (int level = 1; level <= 5; level++)
+        {
+            PlayerPrefs.SetInt("XPPoints", (level - 1) * 100);
+            Play.Tap("MainMenu", "OnLevelUpContinuePressed");
+            Host.Run(1.1f);
+            if (Play.Shown(menu.RateUs))
+            {
+                asked[level]++;
+                Play.Tap("MainMenu", level == 2 ? "RateUsLATER" : "RateUsNO");
+                Host.Run(0.6f);
+            }
+        }
+        Assert.Equal(new[] { 0, 0, 1, 0, 0, 1 }, asked);
+
+        PlayerPrefs.SetInt("XPPoints", 100);
+        Play.Tap("MainMenu", "OnLevelUpContinuePressed");
+        Host.Run(1.1f);
+        Assert.False(Play.Shown(menu.RateUs));
+    }
 }

@@ -348,4 +348,154 @@ public class MissionTests
         Host.Step();
         Assert.True(first != null);
     }
+
+    // Rules the mission jobs rest on.
+
+    static void KillAll()
+    {
+        foreach (GameObject enemy in Enemies())
+            enemy.GetComponent<HealthController>().getHitWithDamage(1000, 1);
+    }
+
+    [Fact]
+    public void EscapeLevelsEndOnlyByEscapeAndKillAllLevelsByTheLastKillOfTheirMode()
+    {
+        Play.Mission(Constants.GAME_MODE.NORMAL, 1);
+        KillAll();
+        Assert.False(Play.Active("LevelComplete"));
+        Assert.Equal(1, PreferenceManager.getEscapeLevel());
+
+        Play.Mission(Constants.GAME_MODE.RIOT, 1);
+        Assert.Equal(3, Enemies().Length);
+        KillAll();
+        Assert.True(Play.Active("LevelComplete"));
+        Assert.Equal(2, PreferenceManager.getRiotLevel());
+        Assert.Equal(1, PreferenceManager.getEscapeLevel());
+    }
+
+    [Fact]
+    public void SurvivalStopsAtTheCapUntilAKillAndCyclesDamageFromOneToFive()
+    {
+        EnemySpawnManager spawn = Play.Mission(Constants.GAME_MODE.SURVIVAL, 1);
+        spawn.maxspawned = 3;
+        Play.Get<HealthController>("Player").health = 10000;
+        Play.Tap("HUD", "OnMissionStartPressed");
+        Host.Run(10f);
+        Assert.Equal(4, Enemies().Length);
+        Enemies()[0].GetComponent<HealthController>().getHitWithDamage(1000, 1);
+        Assert.Equal(1, Constants.lastSurvKilled);
+        Host.Run(4f);
+        GameObject[] enemies = Enemies().Where(e => !e.GetComponent<AIController>().isDead).ToArray();
+        Assert.Equal(new[] { 3, 4, 5, 1 }, enemies.Select(e => e.GetComponent<AttackAnimationEventReciever>().weapon.hitDamage));
+    }
+
+    [Fact]
+    public void AiChasesUpToRunThresholdAttacksWithinTwoAndTargetsTheNearerOfPlayerAndWife()
+    {
+        Play.Mission(Constants.GAME_MODE.NORMAL, 5);
+        GameObject enemy = Enemies()[0];
+        AIController ai = enemy.GetComponent<AIController>();
+        Vector3 home = enemy.transform.position;
+        Play.Tap("HUD", "OnMissionStartPressed");
+        GameObject.Find("Wife").transform.position = new Vector3(-50, 0, 0);
+
+        Play.MovePlayer(home + new Vector3(0, 0, -8));
+        Host.Step(10);
+        Assert.Equal(Constants.TANK3D_TAG_PLAYER, ai.Target_Tag);
+        Assert.Equal(home + new Vector3(0, 0, -8), enemy.GetComponent<NavMeshAgent>().destination);
+        Assert.False(enemy.GetComponent<EnemyController>().isInsideDodgeArea);
+
+        enemy.GetComponent<NavMeshAgent>().enabled = false;
+        Play.MovePlayer(enemy.transform.position + new Vector3(0, 0, -2));
+        Host.Step(10);
+        Assert.True(enemy.GetComponent<EnemyController>().isInsideDodgeArea);
+
+        GameObject.Find("Wife").transform.position = enemy.transform.position + new Vector3(1, 0, 0);
+        Host.Step(2);
+        Assert.Equal("Wife", ai.Target_Tag);
+    }
+
+    [Fact]
+    public void DeathIsHandledOnce()
+    {
+        Play.Mission(Constants.GAME_MODE.NORMAL, 5);
+        HealthController enemy = Enemies()[0].GetComponent<HealthController>();
+        enemy.getHitWithDamage(1000, 1);
+        enemy.getHitWithDamage(1000, 2);
+        Assert.Equal("1", Play.Text("Killed"));
+        Assert.Equal(1, Play.Events("Enemy1Killed"));
+        Assert.Equal(0, Play.Events("Enemy2Killed"));
+        Assert.Equal(1, enemy.GetComponent<Animator>().GetInteger("DeathType"));
+    }
+
+    [Fact]
+    public void TheDoorOpensOnlyCloserThanThreeUnits()
+    {
+        EnemySpawnManager spawn = Play.Mission(Constants.GAME_MODE.NORMAL, 1);
+        Play.MovePlayer(new Vector3(0, 0, 11));
+        Play.Tap("UnlockButton", "OpenTheDoor");
+        Assert.True(spawn.LockedDoor.activeSelf);
+        Assert.False(spawn.wife.GetComponent<NavMeshAgent>().enabled);
+        Play.MovePlayer(new Vector3(0, 0, 11.1f));
+        Play.Tap("UnlockButton", "OpenTheDoor");
+        Assert.False(spawn.LockedDoor.activeSelf);
+    }
+
+    [Fact]
+    public void AnExplosionActsOnlyInItsFirstTenthOfASecond()
+    {
+        EnemySpawnManager spawn = Play.Mission(Constants.GAME_MODE.NORMAL, 2);
+        Object.Instantiate(Scenes.Explosion, new Vector3(0, 0, 50), Quaternion.identity);
+        Host.Run(0.2f);
+        GameObject enemy = Enemies()[0];
+        enemy.transform.position = new Vector3(0, 0, 50);
+        spawn.BlockedDoor.transform.position = new Vector3(1, 0, 50);
+        Host.Step(2);
+        Assert.Equal(100f, enemy.GetComponent<HealthController>().health);
+        Assert.True(spawn.BlockedDoor.activeSelf);
+    }
+
+    [Fact]
+    public void TurnsSwapWhileReversingAndTheHullFollowsTheTurretTheShortWay()
+    {
+        Play.Mission(Constants.GAME_MODE.NORMAL, 1);
+        ShipController ship = Play.Get<ShipController>("Tank");
+        ship.moveLeft();
+        Host.Step();
+        Assert.Equal(-500f, ship.leftFront.motorTorque);
+        Assert.Equal(577.5f, ship.rightFront.motorTorque, 2);
+
+        ship.leftMiddle.rpm = -3;
+        ship.rightMiddle.rpm = -3;
+        Host.Step();
+        ship.moveLeft();
+        Host.Step();
+        Assert.Equal(500f, ship.leftFront.motorTorque);
+        Assert.Equal(-577.5f, ship.rightFront.motorTorque, 2);
+        ship.moveRight();
+        Host.Step();
+        Assert.Equal(-525f, ship.leftFront.motorTorque, 2);
+        ship.leftMiddle.rpm = ship.rightMiddle.rpm = 0;
+
+        ship.transform.rotation = Quaternion.Euler(0, 350, 0);
+        ship.toFollow.transform.rotation = Quaternion.Euler(0, 10, 0);
+        ship.followTurret();
+        Host.Step();
+        Assert.Equal(525f, ship.leftFront.motorTorque, 2);
+        Assert.Equal(-500f, ship.rightFront.motorTorque, 2);
+        ship.toFollow.transform.rotation = Quaternion.Euler(0, 353, 0);
+        ship.followTurret();
+        Host.Step();
+        Assert.Equal(500f, ship.rightFront.motorTorque, 2);
+    }
+
+    [Fact]
+    public void MissionTextBreaksAtSpacesWithinThirtyFiveCharacters()
+    {
+        string text = "Pick up the key at the first checkpoint, unlock the door and take your wife to the exit.";
+        string[] lines = Constants.ResolveTextSize(text, 35).Split('\n');
+        Assert.Equal(new[] { "Pick up the key at the first", "checkpoint, unlock the door and", "take your wife to the exit." }, lines);
+        Assert.Equal("exactly thirty-five characters long\nnext", Constants.ResolveTextSize("exactly thirty-five characters long next", 35));
+        Assert.Equal("a\nanextremelylongwordthatcannotbebrokenatall\nb", Constants.ResolveTextSize("a anextremelylongwordthatcannotbebrokenatall b", 35));
+    }
 }
