@@ -44,8 +44,6 @@ public sealed class GameObject : Object
     public Component AddComponent(Type type)
     {
         if (type == typeof(Transform)) return tr;
-        foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-            if (GetComponent(r.type) == null) AddComponent(r.type);
         return Attach(type, true);
     }
     internal Component Attach(Type type, bool announce)

@@ -152,11 +152,4 @@ public class Object
 }
 
 [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-public sealed class RequireComponent : Attribute { public readonly Type type; public RequireComponent(Type t) { type = t; } }
-public sealed class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
-public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
