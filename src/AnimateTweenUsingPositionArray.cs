@@ -10,7 +10,6 @@ public class AnimateTweenUsingPositionArray : MonoBehaviour
 {
     public Vector3[] positions;
     public float time = 0.5f;
-    public int currentIndex;
     int moves = 0;
 
     /// <summary>
@@ -27,7 +26,6 @@ public class AnimateTweenUsingPositionArray : MonoBehaviour
             yield return new WaitForSeconds(delay);
         if (id != moves)
             yield break;
-        currentIndex = index;
         Vector3 from = transform.localPosition;
         if (!instant)
         {

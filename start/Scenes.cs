@@ -78,8 +78,7 @@ public static class Scenes
         GameObject go = Obj(name, parent);
         AnimateTweenUsingPositionArray panel = go.AddComponent<AnimateTweenUsingPositionArray>();
         panel.positions = new Vector3[] { Vector3.zero, new Vector3(0, 1000, 0) };
-        panel.currentIndex = shown ? 0 : 1;
-        go.transform.localPosition = panel.positions[panel.currentIndex];
+        go.transform.localPosition = panel.positions[shown ? 0 : 1];
         return panel;
     }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -91,11 +90,6 @@ static class Play
     public static bool Active(string name)
     {
         return GameObject.Find(name) != null;
-    }
-
-    public static List<GameObject> Tagged(string tag)
-    {
-        return GameObject.FindGameObjectsWithTag(tag).ToList();
     }
 
     /// <summary>
