@@ -168,6 +168,8 @@ public class MissionTests
         Vector3 wife = spawn.wife.transform.position;
         Host.Run(1f);
         Assert.True(Vector3.Distance(spawn.wife.transform.position, new Vector3(0, 0, 12)) < Vector3.Distance(wife, new Vector3(0, 0, 12)));
+        Host.Run(1.1f);
+        Assert.False(Play.Active("DoorUnlockedText"));
 
         spawn = Play.Mission(Constants.GAME_MODE.NORMAL, 2);
         GameObject enemy = Enemies()[0];

@@ -157,7 +157,7 @@ public static class Host
     {
         foreach (Component c in g.comps.ToArray())
             if (on) Wake(c);
-            else { Sleep(c); if (c is MonoBehaviour mb) Stop(mb); }
+            else { Sleep(c); if (c is MonoBehaviour mb) StopRoutines(mb, null); }
         foreach (Transform k in g.tr.kids.ToArray()) if (k.go.active && !k.go.destroyed) ActiveChanged(k.go, on);
     }
     static void Stop(MonoBehaviour mb) { StopRoutines(mb, null); CancelInvokes(mb, null); }
