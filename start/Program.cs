@@ -71,7 +71,7 @@ public static class Program
                 Host.Run(Number(words[1]));
                 break;
             case "load":
-                Application.LoadLevel(words[1]);
+                Application.LoadLevel(string.Join(" ", words, 1, words.Length - 1));
                 Host.Step();
                 break;
             case "text":
