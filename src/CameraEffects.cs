@@ -47,6 +47,7 @@ public class CameraEffects : MonoBehaviour {
             // reverses from where it stopped.
             iTween.ValueTo(gameObject, iTween.Hash("from", zoomField, "to", zoomFieldMax, "onupdate", "updateField", "time", zoomTime / 2f));
 
+            CancelInvoke("delyaedSprite");
             NGUITools.SetActive(zoomSprite, false);
 		
         }
@@ -86,8 +87,8 @@ public class CameraEffects : MonoBehaviour {
 
     public void fireShakeCamera()
     {
-        // A running shake blocks a new one. isShaking clears after half the shake time (0.175 s
-        // here, 0.4 s for a hit), so a later shake can start during the tail of this one.
+        // A running shake blocks a new one. isShaking clears when the shake ends (0.35 s here,
+        // 0.8 s for a hit), so a new shake starts from the rest position.
         if (isShaking)
             return;
 
@@ -100,7 +101,7 @@ public class CameraEffects : MonoBehaviour {
 		iTween.ShakePosition(gameObject, new Vector3(finalShakeAmt,finalShakeAmt,finalShakeAmt), shakeTime);
 		iTween.ShakeRotation(gameObject, new Vector3(finalRotAmt,finalRotAmt,finalRotAmt), shakeTime);
 
-		Invoke("resetShake", shakeTime/2f);
+		Invoke("resetShake", shakeTime);
     }
 
 	
@@ -118,7 +119,7 @@ public class CameraEffects : MonoBehaviour {
 		iTween.ShakePosition(gameObject, new Vector3(finalShakeAmt,finalShakeAmt,finalShakeAmt), shakeTime);
 		iTween.ShakeRotation(gameObject, new Vector3(finalRotAmt,finalRotAmt,finalRotAmt), shakeTime);
 
-		Invoke("resetShake", shakeTime/2f);
+		Invoke("resetShake", shakeTime);
     }
 
 

@@ -210,12 +210,22 @@ public class MissionTests
         Host.Run(1.1f);
         Assert.Equal(60f, cam.fieldOfView, 1);
         Assert.False(Play.Active("ZoomSprite"));
+        effects.changeZoom();
+        Host.Run(0.2f);
+        effects.changeZoom();
+        Host.Run(1.1f);
+        Assert.False(Play.Active("ZoomSprite"));
 
         Vector3 place = effects.transform.position;
         effects.hitShakeCamera();
         Host.Step(5);
         Assert.NotEqual(place, effects.transform.position);
         Host.Run(1f);
+        Assert.Equal(place, effects.transform.position);
+        effects.fireShakeCamera();
+        Host.Run(0.2f);
+        effects.hitShakeCamera();
+        Host.Run(0.2f);
         Assert.Equal(place, effects.transform.position);
 
         Program.Run("touch 640 500 100 0".Split(' '));
