@@ -29,9 +29,9 @@ public class SingeltonBase<T> : MonoBehaviour where T : Component
     public virtual void Awake()
     {
         DontDestroyOnLoad(gameObject);
-        // The first instance to wake is kept. Any later one destroys its own GameObject, so one
-        // copy survives scene loads.
-        if (_instance == null)
+        // The first instance to wake, or the one Instance already found, is kept. Any other one
+        // destroys its own GameObject, so one copy survives scene loads.
+        if (_instance == null || _instance == this)
         {
             _instance = this as T;
         }

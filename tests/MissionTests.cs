@@ -359,6 +359,12 @@ public class MissionTests
         Application.LoadLevel("Loading");
         Host.Step();
         Assert.True(first != null);
+
+        Play.Fresh();
+        Jukebox found = null;
+        Host.Build(() => { new GameObject("Scene").AddComponent<Jukebox>(); found = Jukebox.Instance; });
+        Host.Step();
+        Assert.True(found != null);
     }
 
     // Rules the mission jobs rest on.
