@@ -126,6 +126,7 @@ public class AIController : MonoBehaviour
 			if (dist > runThreshold)
 			{
 				stopAttack();
+				isAttacking = false;
 				MoveToDefaultLocation();
 			}
 			

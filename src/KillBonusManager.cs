@@ -86,15 +86,13 @@ public class KillBonusManager : MonoBehaviour
                     break;
 
                 case HealthController.ObjectType.FURNITURE:
-                    // Random.Range rarely returns exactly 0.6, so furniture almost never drops
-                    // anything.
                     if (UnityEngine.Random.Range(0.0f, 1.0f) > 0.5f)
                     {
-                        if (UnityEngine.Random.Range(0.0f, 1.0f) == 0.6f)
+                        if (UnityEngine.Random.Range(0.0f, 1.0f) > 0.6f)
                         {
                             Instantiate(healthBonus, pos, GO.transform.rotation);
                         }
-                        if (UnityEngine.Random.Range(0.0f, 1.0f) == 0.6f)
+                        if (UnityEngine.Random.Range(0.0f, 1.0f) > 0.6f)
                         {
                             Instantiate(TimeBonus, pos, GO.transform.rotation);
                         }

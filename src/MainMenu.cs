@@ -44,6 +44,7 @@ public class MainMenu : MonoBehaviour
     public TextMesh coinCurrency;
     public TextMesh cashCurrency;
     public TextMesh energyFillText;
+    string energyFillDefault;
     public TextMesh levelNumber;
     public Transform levelBar;
  
@@ -131,6 +132,7 @@ public class MainMenu : MonoBehaviour
     void Start()
     {
         StartCoroutine(UpdateEnergyBar());
+        energyFillDefault = energyFillText.text;
  
         fadeOverlay.SetScreenOverlayColor(new Color(0, 0, 0, 0));
         setDefaultLevels();
@@ -466,6 +468,7 @@ public class MainMenu : MonoBehaviour
         energyTime.text = (a + 1).ToString();
         // An energy value of 10 counts as full here, so the refill button only appears below 10.
         energyFillButton.SetActive(EnergyManager.EnergyValue < 10);
+        energyFillText.text = energyFillDefault;
         if (EnergyManager.EnergyValue == 10)
         {
             energyFillText.text = "YOUR ENERGY IS CURRENTLY FULL";
@@ -532,6 +535,7 @@ public class MainMenu : MonoBehaviour
         // Both YES and NO stop the prompt for good. LATER does not, so the prompt can show again
         // at level 5.
         PreferenceManager.HasRatedUs = true; 
+        RateUs.MoveToPostion(1, false);
         SetIgnoreInput(false);
         Application.OpenURL("market://details?id=com.example.breakoutgame");
     }
