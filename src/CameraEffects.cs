@@ -39,7 +39,7 @@ public class CameraEffects : MonoBehaviour {
 
             isZoomed = false;
 
-            if ((object)OnZoomChanged != null) OnZoomChanged(isZoomed);
+            if (OnZoomChanged != null) OnZoomChanged(isZoomed);
 
             iTween.MoveTo(myCamera, iTween.Hash("position", new Vector3(0, 0, 0), "islocal", true, "time", zoomTime));
             // The field-of-view tween runs for half of zoomTime (0.5 s), while the camera move
@@ -56,7 +56,7 @@ public class CameraEffects : MonoBehaviour {
 
             isZoomed = true;
 
-            if ((object)OnZoomChanged != null) OnZoomChanged(isZoomed);
+            if (OnZoomChanged != null) OnZoomChanged(isZoomed);
 			
 
             iTween.MoveTo(myCamera, iTween.Hash("position", zoomPoint.transform.localPosition, "islocal", true, "time", zoomTime));

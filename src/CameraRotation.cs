@@ -66,13 +66,11 @@ public class CameraRotation : MonoBehaviour
                         {
                             if (Input.GetTouch(i).position.y < Screen.height * 5.5f / 6)
                             {
-                                Vector2 axisMove = speed;
-
                                 // The axis delta is clamped to ±maxSpeed, then scaled by deltaTime
                                 // and by 0.5 for yaw or 0.4 for pitch. At 60 fps a clamped 100
                                 // gives about 0.83 degrees of yaw.
-                                x += Mathf.Clamp(Input.GetAxis("Mouse X") * axisMove.x, -maxSpeed.x, maxSpeed.x) * Time.deltaTime * 0.5f;
-                                y -= Mathf.Clamp(Input.GetAxis("Mouse Y") * axisMove.y, -maxSpeed.y, maxSpeed.y) * Time.deltaTime * 0.4f;
+                                x += Mathf.Clamp(Input.GetAxis("Mouse X") * speed.x, -maxSpeed.x, maxSpeed.x) * Time.deltaTime * 0.5f;
+                                y -= Mathf.Clamp(Input.GetAxis("Mouse Y") * speed.y, -maxSpeed.y, maxSpeed.y) * Time.deltaTime * 0.4f;
 
                                 y = ClampAngle(y, yMinLimit, yMaxLimit);
 

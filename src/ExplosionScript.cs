@@ -44,7 +44,7 @@ public class ExplosionScript : MonoBehaviour
         {
             collision.gameObject.SetActive(false);
             // The door effect spawns half a unit above the door.
-            GameObject exp = (GameObject)Instantiate(
+            Instantiate(
 				DoorExplosion, 
 				new Vector3(
 					collision.transform.position.x, 

@@ -148,7 +148,7 @@ public class ItemUpgradeManager
 
 	public static float getAirGunStability(int index)
 	{
-		return PlayerPrefs.GetFloat(backUp+"AirGunStability"+index.ToString(),(float)(STATCONSTANTS.GunMinArmor[index]));
+		return PlayerPrefs.GetFloat(backUp+"AirGunStability"+index.ToString(),STATCONSTANTS.GunMinArmor[index]);
 	}
 	
 	public static int getAirGunStabilityLevel(int index)
@@ -158,7 +158,7 @@ public class ItemUpgradeManager
 	
 	public static float getAirGunDamage(int index)
 	{
-		return PlayerPrefs.GetFloat(backUp+"AirGunDamage"+index.ToString(),(float)(STATCONSTANTS.GunMinDamage[index]));
+		return PlayerPrefs.GetFloat(backUp+"AirGunDamage"+index.ToString(),STATCONSTANTS.GunMinDamage[index]);
 	}
 	
 	public static int getAirGunDamageLevel(int index)

@@ -161,7 +161,7 @@ public class MainMenu : MonoBehaviour
         levelNumber.text = slevel.ToString();
         // Fills the XP bar by the start/end ratio, for example 30/120 gives 0.25. Both start at 1,
         // so if the call leaves them unchanged the bar shows full and there is no divide by zero.
-        levelBar.localScale = new Vector3(((float)start / (float)end), 1, 1);
+        levelBar.localScale = new Vector3(((float)start / end), 1, 1);
  
         InAppHandler.initialize();
  

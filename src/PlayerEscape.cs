@@ -41,7 +41,7 @@ public class PlayerEscape : MonoBehaviour {
 
 		if (collision.gameObject.tag.Equals ("ComputerRoom") && ComputerFirstTime) {
 			playSound(ComputerOffSound);
-			GameObject ChildGo = (GameObject)Instantiate (HolyEffect, new Vector3 (collision.transform.position.x, collision.transform.position.y + 0.5f, collision.transform.position.z), Quaternion.identity);
+			Instantiate (HolyEffect, new Vector3 (collision.transform.position.x, collision.transform.position.y + 0.5f, collision.transform.position.z), Quaternion.identity);
 			ComputerFirstTime = false;
 			ComputerLight.SetActive (false);
 			Constants.ComputerRoomReached = true;
@@ -53,7 +53,7 @@ public class PlayerEscape : MonoBehaviour {
 		// again.
 		if(collision.gameObject.tag.Equals("initialCheckPoint"))
 		{
-			GameObject ChildGo = (GameObject) Instantiate(HolyEffect,new Vector3(collision.transform.position.x,collision.transform.position.y+0.5f,collision.transform.position.z),Quaternion.identity);
+			Instantiate(HolyEffect,new Vector3(collision.transform.position.x,collision.transform.position.y+0.5f,collision.transform.position.z),Quaternion.identity);
 			Constants.initalReached = true;
 			playSound(CollectSound);
 			// The grenade icon takes precedence over the gas cylinder icon. The key icon shows

@@ -2,9 +2,6 @@ using UnityEngine;
 using Dorretro;
 public class TapStreamManager : MonoBehaviour
 {
-    public TapStreamManager()
-    {
-    }
     void Awake()
     {
         // Kept across scene loads so the session created in Start stays alive.
