@@ -156,7 +156,7 @@ public class IAPScreenManager : MonoBehaviour
 	{
 		// The gold amount is only part of the event name. The product bought is the one chosen by
 		// the Purchase_Coins call.
-		string gaString = Constants.IAPEventFlowString+":BuyGold"+15;
+		string gaString = Constants.IAPEventFlowString+":BuyGold"+InAppHandler.Coins1;
 		GAManager.LogDesignEvent(gaString);
 		// These handlers are added on every tap and never removed, so each earlier tap also logs
 		// its own Fail or Success when a later purchase ends.
@@ -170,7 +170,7 @@ public class IAPScreenManager : MonoBehaviour
 	}
 	void Offer2Selected()
 	{	
-		string gaString = Constants.IAPEventFlowString+":BuyGold"+30;
+		string gaString = Constants.IAPEventFlowString+":BuyGold"+InAppHandler.Coins2;
 		GAManager.LogDesignEvent(gaString);
 		InAppHandler.InAppCanceled += () => {
 			GAManager.LogDesignEvent(gaString+":Fail");
@@ -183,7 +183,7 @@ public class IAPScreenManager : MonoBehaviour
 	
 	void Offer3Selected()
 	{
-		string gaString = Constants.IAPEventFlowString+":BuyGold"+80;
+		string gaString = Constants.IAPEventFlowString+":BuyGold"+InAppHandler.Coins3;
 		GAManager.LogDesignEvent(gaString);
 		InAppHandler.InAppCanceled += () => {
 			GAManager.LogDesignEvent(gaString+":Fail");
@@ -196,7 +196,7 @@ public class IAPScreenManager : MonoBehaviour
 	
 	void Offer4Selected()
 	{
-		string gaString = Constants.IAPEventFlowString+":BuyGold"+165;
+		string gaString = Constants.IAPEventFlowString+":BuyGold"+InAppHandler.Coins4;
 		GAManager.LogDesignEvent(gaString);
 		InAppHandler.InAppCanceled += () => {
 			GAManager.LogDesignEvent(gaString+":Fail");
@@ -209,7 +209,7 @@ public class IAPScreenManager : MonoBehaviour
 	
 	void Offer5Selected()
 	{
-		string gaString = Constants.IAPEventFlowString+":BuyGold"+250;
+		string gaString = Constants.IAPEventFlowString+":BuyGold"+InAppHandler.Coins5;
 		GAManager.LogDesignEvent(gaString);
 		InAppHandler.InAppCanceled += () => {
 			GAManager.LogDesignEvent(gaString+":Fail");
@@ -222,7 +222,7 @@ public class IAPScreenManager : MonoBehaviour
 	
 	void Offer6Selected()
 	{
-		string gaString = Constants.IAPEventFlowString+":BuyGold"+520;
+		string gaString = Constants.IAPEventFlowString+":BuyGold"+InAppHandler.Coins6;
 		GAManager.LogDesignEvent(gaString);
 		InAppHandler.InAppCanceled += () => {
 			GAManager.LogDesignEvent(gaString+":Fail");
@@ -234,7 +234,7 @@ public class IAPScreenManager : MonoBehaviour
 	}
 	void Offer6aSelected()
 	{
-		string gaString = Constants.IAPEventFlowString+":BuyGold"+900;
+		string gaString = Constants.IAPEventFlowString+":BuyGold"+InAppHandler.Coins7;
 		GAManager.LogDesignEvent(gaString);
 		InAppHandler.InAppCanceled += () => {
 			GAManager.LogDesignEvent(gaString+":Fail");
@@ -252,7 +252,7 @@ public class IAPScreenManager : MonoBehaviour
 	{
 		// The cash handlers follow the same pattern as gold, with the cash amount in the event
 		// name.
-		string gaString = Constants.IAPEventFlowString+":BuyCash"+3750;
+		string gaString = Constants.IAPEventFlowString+":BuyCash"+InAppHandler.Cash1;
 		GAManager.LogDesignEvent(gaString);
 		InAppHandler.InAppCanceled += () => {
 			GAManager.LogDesignEvent(gaString+":Fail");
@@ -264,7 +264,7 @@ public class IAPScreenManager : MonoBehaviour
 	}
 	void Offer8Selected()
 	{
-		string gaString = Constants.IAPEventFlowString+":BuyCash"+7500;
+		string gaString = Constants.IAPEventFlowString+":BuyCash"+InAppHandler.Cash2;
 		GAManager.LogDesignEvent(gaString);
 		InAppHandler.InAppCanceled += () => {
 			GAManager.LogDesignEvent(gaString+":Fail");
@@ -277,7 +277,7 @@ public class IAPScreenManager : MonoBehaviour
 	
 	void Offer9Selected()
 	{
-		string gaString = Constants.IAPEventFlowString+":BuyCash"+20000;
+		string gaString = Constants.IAPEventFlowString+":BuyCash"+InAppHandler.Cash3;
 		GAManager.LogDesignEvent(gaString);
 		InAppHandler.InAppCanceled += () => {
 			GAManager.LogDesignEvent(gaString+":Fail");
@@ -290,7 +290,7 @@ public class IAPScreenManager : MonoBehaviour
 	
 	void Offer10Selected()
 	{
-		string gaString = Constants.IAPEventFlowString+":BuyCash"+41250;
+		string gaString = Constants.IAPEventFlowString+":BuyCash"+InAppHandler.Cash4;
 		GAManager.LogDesignEvent(gaString);
 		InAppHandler.InAppCanceled += () => {
 			GAManager.LogDesignEvent(gaString+":Fail");
@@ -303,7 +303,7 @@ public class IAPScreenManager : MonoBehaviour
 	
 	void Offer11Selected()
 	{
-		string gaString = Constants.IAPEventFlowString+":BuyCash"+62500;
+		string gaString = Constants.IAPEventFlowString+":BuyCash"+InAppHandler.Cash5;
 		GAManager.LogDesignEvent(gaString);
 		InAppHandler.InAppCanceled += () => {
 			GAManager.LogDesignEvent(gaString+":Fail");
@@ -316,7 +316,7 @@ public class IAPScreenManager : MonoBehaviour
 	
 	void Offer12Selected()
 	{
-		string gaString = Constants.IAPEventFlowString+":BuyCash"+130000;
+		string gaString = Constants.IAPEventFlowString+":BuyCash"+InAppHandler.Cash6;
 		GAManager.LogDesignEvent(gaString);
 		InAppHandler.InAppCanceled += () => {
 			GAManager.LogDesignEvent(gaString+":Fail");
@@ -328,7 +328,7 @@ public class IAPScreenManager : MonoBehaviour
 	}
 	void Offer12aSelected()
 	{
-		string gaString = Constants.IAPEventFlowString+":BuyCash"+225000;
+		string gaString = Constants.IAPEventFlowString+":BuyCash"+InAppHandler.Cash7;
 		GAManager.LogDesignEvent(gaString);
 		InAppHandler.InAppCanceled += () => {
 			GAManager.LogDesignEvent(gaString+":Fail");

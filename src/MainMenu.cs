@@ -464,12 +464,12 @@ public class MainMenu : MonoBehaviour
  
         // Shows the wait in 600-second steps, rounded up by one. 1250 s remaining gives 1250/600 =
         // 2, shown as 3.
-        int a = (int)(EnergyManager.RemainingSeconds / 600f);
+        int a = (int)(EnergyManager.RemainingSeconds / EnergyManager.SecondsPerPoint);
         energyTime.text = (a + 1).ToString();
         // An energy value of 10 counts as full here, so the refill button only appears below 10.
-        energyFillButton.SetActive(EnergyManager.EnergyValue < 10);
+        energyFillButton.SetActive(EnergyManager.EnergyValue < EnergyManager.MaxEnergy);
         energyFillText.text = energyFillDefault;
-        if (EnergyManager.EnergyValue == 10)
+        if (EnergyManager.EnergyValue == EnergyManager.MaxEnergy)
         {
             energyFillText.text = "YOUR ENERGY IS CURRENTLY FULL";
             energyTime.text = " ";

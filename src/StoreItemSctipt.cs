@@ -215,8 +215,8 @@ public class StoreItemSctipt : MonoBehaviour {
 			
 		
 		if(isCash) {
-			if(PreferenceManager.getPlayerCash() + 3750 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyCash" + 3750;
+			if(PreferenceManager.getPlayerCash() + InAppHandler.Cash1 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyCash" + InAppHandler.Cash1;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				// The handler reads Constants.IAPEventFlowString when the event fires, not when it
@@ -228,8 +228,8 @@ public class StoreItemSctipt : MonoBehaviour {
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				InAppHandler.Purchase_Cash1();
 			}
-			else if (PreferenceManager.getPlayerCash() + 7500 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyCash" + 7500;
+			else if (PreferenceManager.getPlayerCash() + InAppHandler.Cash2 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyCash" + InAppHandler.Cash2;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				InAppHandler.InAppCompleted += delegate() {
@@ -238,8 +238,8 @@ public class StoreItemSctipt : MonoBehaviour {
 
 				InAppHandler.Purchase_Cash2();
 			}	
-			else if (PreferenceManager.getPlayerCash() + 20000 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyCash" + 20000;
+			else if (PreferenceManager.getPlayerCash() + InAppHandler.Cash3 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyCash" + InAppHandler.Cash3;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				InAppHandler.InAppCompleted += delegate() {
@@ -248,8 +248,8 @@ public class StoreItemSctipt : MonoBehaviour {
 				
 				InAppHandler.Purchase_Cash3();
 			}	
-			else if (PreferenceManager.getPlayerCash() + 41250 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyCash" + 41250;
+			else if (PreferenceManager.getPlayerCash() + InAppHandler.Cash4 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyCash" + InAppHandler.Cash4;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				InAppHandler.InAppCompleted += delegate() {
@@ -258,8 +258,8 @@ public class StoreItemSctipt : MonoBehaviour {
 				
 				InAppHandler.Purchase_Cash4();
 			}	
-			else if (PreferenceManager.getPlayerCash() + 62500 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyCash" + 62500;
+			else if (PreferenceManager.getPlayerCash() + InAppHandler.Cash5 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyCash" + InAppHandler.Cash5;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				InAppHandler.InAppCompleted += delegate() {
@@ -268,8 +268,8 @@ public class StoreItemSctipt : MonoBehaviour {
 				
 				InAppHandler.Purchase_Cash5();
 			}	
-			else if (PreferenceManager.getPlayerCash() + 130000 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyCash" + 130000;
+			else if (PreferenceManager.getPlayerCash() + InAppHandler.Cash6 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyCash" + InAppHandler.Cash6;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				InAppHandler.InAppCompleted += delegate() {
@@ -278,8 +278,8 @@ public class StoreItemSctipt : MonoBehaviour {
 				
 				InAppHandler.Purchase_Cash6();
 			}	
-			else if (PreferenceManager.getPlayerCash() + 225000 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyCash" + 225000;
+			else if (PreferenceManager.getPlayerCash() + InAppHandler.Cash7 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyCash" + InAppHandler.Cash7;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				InAppHandler.InAppCompleted += delegate() {
@@ -291,8 +291,8 @@ public class StoreItemSctipt : MonoBehaviour {
 		}
 		
 		else {
-			if(PreferenceManager.getPlayerCoins()+15 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyGold" + 15;
+			if(PreferenceManager.getPlayerCoins()+InAppHandler.Coins1 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyGold" + InAppHandler.Coins1;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				InAppHandler.InAppCompleted += delegate() {
@@ -301,8 +301,8 @@ public class StoreItemSctipt : MonoBehaviour {
 				
 				InAppHandler.Purchase_Coins1();
 			}
-			else if (PreferenceManager.getPlayerCoins()+30 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyGold" + 30;
+			else if (PreferenceManager.getPlayerCoins()+InAppHandler.Coins2 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyGold" + InAppHandler.Coins2;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				InAppHandler.InAppCompleted += delegate() {
@@ -311,8 +311,8 @@ public class StoreItemSctipt : MonoBehaviour {
 
 				InAppHandler.Purchase_Coins2();
 			}	
-			else if (PreferenceManager.getPlayerCoins()+80 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyGold" + 80;
+			else if (PreferenceManager.getPlayerCoins()+InAppHandler.Coins3 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyGold" + InAppHandler.Coins3;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				InAppHandler.InAppCompleted += delegate() {
@@ -321,8 +321,8 @@ public class StoreItemSctipt : MonoBehaviour {
 				
 				InAppHandler.Purchase_Coins3();
 			}	
-			else if (PreferenceManager.getPlayerCoins()+165 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyGold" + 165;
+			else if (PreferenceManager.getPlayerCoins()+InAppHandler.Coins4 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyGold" + InAppHandler.Coins4;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				InAppHandler.InAppCompleted += delegate() {
@@ -331,8 +331,8 @@ public class StoreItemSctipt : MonoBehaviour {
 				
 				InAppHandler.Purchase_Coins4();
 			}	
-			else if (PreferenceManager.getPlayerCoins()+250 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyGold" + 250;
+			else if (PreferenceManager.getPlayerCoins()+InAppHandler.Coins5 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyGold" + InAppHandler.Coins5;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				InAppHandler.InAppCompleted += delegate() {
@@ -341,8 +341,8 @@ public class StoreItemSctipt : MonoBehaviour {
 				
 				InAppHandler.Purchase_Coins5();
 			}	
-			else if (PreferenceManager.getPlayerCoins()+520 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyGold" + 520;
+			else if (PreferenceManager.getPlayerCoins()+InAppHandler.Coins6 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyGold" + InAppHandler.Coins6;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				InAppHandler.InAppCompleted += delegate() {
@@ -351,8 +351,8 @@ public class StoreItemSctipt : MonoBehaviour {
 				
 				InAppHandler.Purchase_Coins6();
 			}	
-			else if (PreferenceManager.getPlayerCoins()+900 >= itemCost) {
-				Constants.IAPEventFlowString += ":BuyGold" + 900;
+			else if (PreferenceManager.getPlayerCoins()+InAppHandler.Coins7 >= itemCost) {
+				Constants.IAPEventFlowString += ":BuyGold" + InAppHandler.Coins7;
 				GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 				
 				InAppHandler.InAppCompleted += delegate() {
