@@ -49,18 +49,18 @@ public class AIController : MonoBehaviour
     /// </summary>
     void resetTarget()
     {
-        GameObject player1 = GameObject.FindGameObjectWithTag(Constants.TANK3D_TAG_PLAYER);
+        GameObject taggedPlayer = GameObject.FindGameObjectWithTag(Constants.TANK3D_TAG_PLAYER);
 
-        float a = Vector3.Distance(gameObject.transform.position, player1.transform.position);
+        float playerDistance = Vector3.Distance(gameObject.transform.position, taggedPlayer.transform.position);
 
-        GameObject player2 = GameObject.FindGameObjectWithTag(PrimaryTarget_Tag);
+        GameObject primaryTarget = GameObject.FindGameObjectWithTag(PrimaryTarget_Tag);
 
-        float b = Vector3.Distance(gameObject.transform.position, player2.transform.position);
+        float primaryDistance = Vector3.Distance(gameObject.transform.position, primaryTarget.transform.position);
 
-        if (a < b)
+        if (playerDistance < primaryDistance)
         {
             Target_Tag = Constants.TANK3D_TAG_PLAYER;
-            player = player1;
+            player = taggedPlayer;
         }
         else
         {
@@ -256,17 +256,17 @@ public class AIController : MonoBehaviour
                 else if (type == animationType.random)
                 {
                     // The integer Range excludes the upper bound, giving 0, 1 or 2.
-                    int temp = Random.Range(0, 3);
+                    int attack = Random.Range(0, 3);
 
-                    if (temp == 0)
+                    if (attack == 0)
                     {
                         Anim.SetTrigger("TriggerAttack");
                     }
-                    else if (temp == 1)
+                    else if (attack == 1)
                     {
                         Anim.SetTrigger("TriggerAttack1");
                     }
-                    else if (temp == 2)
+                    else if (attack == 2)
                     {
                         Anim.SetTrigger("TriggerAttack2");
                     }

@@ -157,8 +157,8 @@ public class MainMenu : MonoBehaviour
  
         int start = 1;
         int end = 1;
-        int slevel = PreferenceManager.getXP_LEVEL(ref start, ref end);
-        levelNumber.text = slevel.ToString();
+        int xpLevel = PreferenceManager.getXP_LEVEL(ref start, ref end);
+        levelNumber.text = xpLevel.ToString();
         // Fills the XP bar by the start/end ratio, for example 30/120 gives 0.25. Both start at 1,
         // so if the call leaves them unchanged the bar shows full and there is no divide by zero.
         levelBar.localScale = new Vector3(((float)start / end), 1, 1);
@@ -176,10 +176,10 @@ public class MainMenu : MonoBehaviour
     void onStorePressed()
     {
         StorePrefab.GetComponent<NewStoreScript>().refreshItems();
-        int StoreRotationVal = PreferenceManager.getItemEquipped();
+        int equippedItem = PreferenceManager.getItemEquipped();
         // Scrolls the store to the equipped item at 10% per item, counting from item 1. Item 3
         // gives (3-1)*0.1 = 0.2, and item 0 is held at 0 so the percent is never negative.
-        StoreScreen.gameObject.GetComponentInChildren<tk2dUIScrollableArea>().SetScrollPercentWithoutEvent((StoreRotationVal - 1 == -1 ? 0 : StoreRotationVal - 1) * 0.1f);
+        StoreScreen.gameObject.GetComponentInChildren<tk2dUIScrollableArea>().SetScrollPercentWithoutEvent((equippedItem - 1 == -1 ? 0 : equippedItem - 1) * 0.1f);
  
  
 		LeanTween.rotateX(StoreButton, 90, 1f);
@@ -464,8 +464,8 @@ public class MainMenu : MonoBehaviour
  
         // Shows the wait in 600-second steps, rounded up by one. 1250 s remaining gives 1250/600 =
         // 2, shown as 3.
-        int a = (int)(EnergyManager.RemainingSeconds / EnergyManager.SecondsPerPoint);
-        energyTime.text = (a + 1).ToString();
+        int pointsLeft = (int)(EnergyManager.RemainingSeconds / EnergyManager.SecondsPerPoint);
+        energyTime.text = (pointsLeft + 1).ToString();
         // An energy value of 10 counts as full here, so the refill button only appears below 10.
         energyFillButton.SetActive(EnergyManager.EnergyValue < EnergyManager.MaxEnergy);
         energyFillText.text = energyFillDefault;

@@ -211,7 +211,7 @@ public class StoreItemSctipt : MonoBehaviour {
 	/// 7500 pack (Purchase_Cash2) is chosen. If the shortfall exceeds the largest pack (225000 cash
 	/// or 900 gold), no purchase starts.
 	/// </summary>
-	private void openInapp(Action onAdCashPressed) {
+	private void openInapp(Action onCanceled) {
 			
 		
 		if(isCash) {
@@ -365,7 +365,7 @@ public class StoreItemSctipt : MonoBehaviour {
 		
 		// Subscribed on every call, whatever pack branch was taken.
 		InAppHandler.InAppCanceled += delegate() {
-			onAdCashPressed();
+			onCanceled();
 		};
 
 	}
