@@ -3,12 +3,12 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1-14: the menu, the store, purchases and ads, started as the player starts them.
+/// The menu, the store, purchases and ads, started as the player starts them.
 /// </summary>
 public class MenuTests
 {
     [Fact]
-    public void Job01_MenuOpensWithItemOneLevelOneBalancesAndBars()
+    public void MenuOpensWithItemOneLevelOneBalancesAndBars()
     {
         Play.Fresh();
         PreferenceManager.SetCineMaticHasPlayed();
@@ -33,7 +33,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job02_PlayGoesToLevelOneFirstThenModesAndTheModeButtons()
+    public void PlayGoesToLevelOneFirstThenModesAndTheModeButtons()
     {
         Play.Menu(firstLaunch: true);
         Play.Tap("MainMenu", "OnPlayButtonPressed");
@@ -64,7 +64,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job03_LevelButtonsFollowProgressAndStartTheirLevel()
+    public void LevelButtonsFollowProgressAndStartTheirLevel()
     {
         Play.Menu();
         PreferenceManager.setLevelUnlocked(3);
@@ -80,7 +80,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job04_StartingSpendsEnergyFadesAndLoadsOrOpensTheEnergyPanel()
+    public void StartingSpendsEnergyFadesAndLoadsOrOpensTheEnergyPanel()
     {
         MainMenu menu = Play.Menu();
         for (int i = 0; i < 10; i++)
@@ -102,7 +102,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job05_BackLeavesEachViewThenQuits()
+    public void BackLeavesEachViewThenQuits()
     {
         MainMenu menu = Play.Menu();
         Play.Tap("MainMenu", "onStorePressed");
@@ -127,7 +127,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job06_EnergyPanelShowsTheWaitAndRefillsForTenCoins()
+    public void EnergyPanelShowsTheWaitAndRefillsForTenCoins()
     {
         MainMenu menu = Play.Menu();
         EnergyManager.UseEnergy();
@@ -150,7 +150,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job07_LevelUpScreenThenRateUsOpensTheStore()
+    public void LevelUpScreenThenRateUsOpensTheStore()
     {
         MainMenu menu = Play.Menu();
         PlayerPrefs.SetInt("XPPoints", 100);
@@ -171,7 +171,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job08_StoreOpensAtTheEquippedItemBuysWhenTheLevelIsReachedAndEquips()
+    public void StoreOpensAtTheEquippedItemBuysWhenTheLevelIsReachedAndEquips()
     {
         MainMenu menu = Play.Menu();
         PreferenceManager.setitemBought(3);
@@ -199,7 +199,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job09_ShortOfCashBuysTheSmallestPackAndACancelOpensTheCashPage()
+    public void ShortOfCashBuysTheSmallestPackAndACancelOpensTheCashPage()
     {
         MainMenu menu = Play.Menu();
         PreferenceManager.setLevelUnlocked(2);
@@ -214,7 +214,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job10_IapScreenSlidesPagesStartsOffersAndShowsLocalPrices()
+    public void IapScreenSlidesPagesStartsOffersAndShowsLocalPrices()
     {
         MainMenu menu = Play.Menu();
         IAPScreenManager iap = Play.Get<IAPScreenManager>("IAPScreen");
@@ -242,7 +242,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job11_InAppPanelBuysCashPacksRefreshesBalancesAndCloses()
+    public void InAppPanelBuysCashPacksRefreshesBalancesAndCloses()
     {
         Play.Menu();
         PreferenceManager.incrementPlayerCoins(5);
@@ -262,7 +262,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job12_BillingFillsPricesAndCreditsAnOwnedPurchaseOnce()
+    public void BillingFillsPricesAndCreditsAnOwnedPurchaseOnce()
     {
         Play.Fresh();
         PreferenceManager.SetCineMaticHasPlayed();
@@ -283,7 +283,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job13_AdsRequestLoadAndShow()
+    public void AdsRequestLoadAndShow()
     {
         Play.Menu();
         AdManager.RequestAdMobInterstitial();
@@ -304,7 +304,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job14_LeaderboardAnalyticsAndTapstreamSession()
+    public void LeaderboardAnalyticsAndTapstreamSession()
     {
         PlayServicesManager.LeaderboardShows = 0;
         Tapstream.SessionsCreated = 0;

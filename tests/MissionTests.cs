@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 15-28: missions in "office environment", the camera, the tank and the helpers.
+/// Missions in "office environment", the camera, the tank and the helpers.
 /// </summary>
 public class MissionTests
 {
@@ -14,7 +14,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job15_LevelFilePlacesTheMissionAndStartButtonEnablesEnemies()
+    public void LevelFilePlacesTheMissionAndStartButtonEnablesEnemies()
     {
         EnemySpawnManager spawn = Play.Mission(Constants.GAME_MODE.NORMAL, 1);
         Assert.Equal(Vector3.zero, GameObject.Find("PlayerPosition").transform.position);
@@ -40,7 +40,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job16_SurvivalSpawnsEveryTwoSecondsOnceStartedUntilThePlayerDies()
+    public void SurvivalSpawnsEveryTwoSecondsOnceStartedUntilThePlayerDies()
     {
         Play.Mission(Constants.GAME_MODE.SURVIVAL, 1);
         Assert.False(Play.Active("Wife"));
@@ -60,7 +60,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job17_EnemyChasesWithinRunThresholdAttacksUpCloseAndGoesHome()
+    public void EnemyChasesWithinRunThresholdAttacksUpCloseAndGoesHome()
     {
         Play.Mission(Constants.GAME_MODE.NORMAL, 1);
         GameObject enemy = Enemies()[0];
@@ -82,7 +82,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job18_HitsLowerHealthPlaySoundsAndAnimateAndAWeaponHurtsThePlayer()
+    public void HitsLowerHealthPlaySoundsAndAnimateAndAWeaponHurtsThePlayer()
     {
         Play.Mission(Constants.GAME_MODE.NORMAL, 1);
         GameObject enemy = Enemies()[0];
@@ -111,7 +111,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job19_KillsCountDropBonusesRemoveBodiesAndTheLastCompletesAKillAllLevel()
+    public void KillsCountDropBonusesRemoveBodiesAndTheLastCompletesAKillAllLevel()
     {
         Play.Mission(Constants.GAME_MODE.NORMAL, 5);
         GameObject[] enemies = Enemies();
@@ -132,7 +132,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job20_CheckpointsComputerRoomAndCctvThenTheEscapeCompletesTheLevel()
+    public void CheckpointsComputerRoomAndCctvThenTheEscapeCompletesTheLevel()
     {
         Play.Mission(Constants.GAME_MODE.NORMAL, 1);
         Play.MovePlayer(new Vector3(0, 0, 8));
@@ -156,7 +156,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job21_UnlockButtonOpensTheNearDoorAndAnExplosionBlowsTheBlockedDoor()
+    public void UnlockButtonOpensTheNearDoorAndAnExplosionBlowsTheBlockedDoor()
     {
         EnemySpawnManager spawn = Play.Mission(Constants.GAME_MODE.NORMAL, 1);
         Play.MovePlayer(new Vector3(0, 0, 12));
@@ -182,7 +182,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job22_CinematicLoadsTheEscapeMissionAtTheSavedProgress()
+    public void CinematicLoadsTheEscapeMissionAtTheSavedProgress()
     {
         Play.Fresh();
         PreferenceManager.setLevelUnlocked(3);
@@ -197,7 +197,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job23_ZoomShakeAndTouchDragRotateTheCamera()
+    public void ZoomShakeAndTouchDragRotateTheCamera()
     {
         Play.Mission(Constants.GAME_MODE.NORMAL, 1);
         CameraEffects effects = Play.Get<CameraEffects>("CameraHolder");
@@ -234,7 +234,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job24_MouseTurnsTheViewAndHoldingFiresAPooledBulletEveryHalfSecond()
+    public void MouseTurnsTheViewAndHoldingFiresAPooledBulletEveryHalfSecond()
     {
         Play.Mission(Constants.GAME_MODE.NORMAL, 1);
         Transform cam = GameObject.Find("MainCamera").transform;
@@ -257,7 +257,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job25_KeyboardAndJoysticksDriveTurnAndFireTheTank()
+    public void KeyboardAndJoysticksDriveTurnAndFireTheTank()
     {
         Play.Mission(Constants.GAME_MODE.NORMAL, 1);
         ShipController ship = Play.Get<ShipController>("Tank");
@@ -292,7 +292,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job26_EffectsExpireSmokeStopsLampSwingsAndTheShowcaseSpins()
+    public void EffectsExpireSmokeStopsLampSwingsAndTheShowcaseSpins()
     {
         Play.Mission(Constants.GAME_MODE.NORMAL, 1);
         Play.MovePlayer(new Vector3(0, 0, 8));
@@ -315,7 +315,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job27_UpgradesBackUpOnceAddDeltasResetAndReachTheServer()
+    public void UpgradesBackUpOnceAddDeltasResetAndReachTheServer()
     {
         Play.Fresh();
         PreferenceManager.setAirGunDamage(0, 12f);
@@ -342,7 +342,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Job28_TimerGivesWholeSecondsAndOneSingletonSurvives()
+    public void TimerGivesWholeSecondsAndOneSingletonSurvives()
     {
         Play.Fresh();
         Timer timer = new GameObject("Clock").AddComponent<Timer>();
